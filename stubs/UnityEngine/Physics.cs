@@ -12,7 +12,6 @@ namespace UnityEngine {
     public class Rigidbody : Component {
         public Vector3 velocity;
         public Vector3 centerOfMass;
-        public float mass = 1;
 
         public void MovePosition(Vector3 position) { transform.position = position; }
         public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
@@ -21,9 +20,10 @@ namespace UnityEngine {
         public void Sleep() { }
         public void WakeUp() { }
 
-        // An impulse changes the velocity at once; the force is in the body's own axes.
+        // An impulse changes the velocity at once, for a body of mass 1; the force is in the body's
+        // own axes.
         public void AddRelativeForce(Vector3 force, ForceMode mode) {
-            velocity = velocity + transform.rotation * force / mass;
+            velocity = velocity + transform.rotation * force;
         }
     }
 
