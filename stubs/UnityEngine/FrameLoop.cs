@@ -21,28 +21,20 @@ namespace UnityEngine {
         // objects; destroyed objects and components go at the end.
         public static void Frame(float deltaTime) {
             Time.deltaTime = deltaTime;
-            foreach (MonoBehaviour script in Scripts()) {
+            foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour>()) {
                 if (!script.started) {
                     script.started = true;
                     Call(script, "Start");
                 }
             }
             foreach (string step in steps) {
-                foreach (MonoBehaviour script in Scripts()) {
+                foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour>()) {
                     if (script.started && script && script.gameObject.activeSelf) Call(script, step);
                 }
             }
             scene.RemoveAll(go => !go);
             foreach (GameObject go in scene) go.components.RemoveAll(c => !c);
             Input.EndFrame();
-        }
-
-        private static List<MonoBehaviour> Scripts() {
-            List<MonoBehaviour> scripts = new List<MonoBehaviour>();
-            foreach (GameObject go in scene.ToArray()) {
-                if (go && go.activeSelf) scripts.AddRange(go.GetComponents<MonoBehaviour>());
-            }
-            return scripts;
         }
 
         private static void Call(MonoBehaviour script, string method) {
