@@ -43,9 +43,9 @@ public class CarController : MonoBehaviour {
                 rpmmeter.SendMessage("SetValue", (8000 * accelerate), SendMessageOptions.DontRequireReceiver);
             }
             // The gear index is shifted by one, so gear -1 reads multGear[0], and the array needs
-            // currentGear+2 entries. Drive is divided by speed: throttle 0.5, ratio 20 and 10 km/h
-            // give 1.
-            transmission.Move(steeringWheel, accelerate * multGear[currentGear + 1] / spd, brake);         
+            // currentGear+2 entries. Drive is divided by speed, taken as at least 1 km/h so that a car
+            // at rest gets a finite drive: throttle 0.5, ratio 20 and 10 km/h give 1.
+            transmission.Move(steeringWheel, accelerate * multGear[currentGear + 1] / Mathf.Max(spd, 1f), brake);         
             isAccelerate = false;
         }
     }

@@ -12,6 +12,8 @@ public class CharController : MonoBehaviour {
     private float timer = 0.0f;
     private bool isShoot = false;
     private CharacterController chcr;
+    // Kept from frame to frame, so that gravity builds up while in the air.
+    private Vector3 move = Vector3.zero;
 
     void Start() {
         chcr = GetComponent<CharacterController>();
@@ -34,7 +36,6 @@ public class CharController : MonoBehaviour {
             isShoot = false;
             timer = 0.0f;
         }
-        Vector3 move = Vector3.zero;
         if (chcr.isGrounded) {
             move = new Vector3(deltaMove.x, 0.0f, deltaMove.y);
             move *= speed;

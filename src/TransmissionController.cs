@@ -87,8 +87,11 @@ public class TransmissionController : MonoBehaviour {
                 wc.motorTorque = accelerate * maxAccelerate;
             }
         } else {
-            // With no input only the rear wheels hold full brake; front brake torque stays as last
-            // set.
+            // With no input only the rear wheels hold full brake; the front wheels lose their motor
+            // torque, and their brake torque stays as last set.
+            foreach (WheelCollider wc in WheelColFront) {
+                wc.motorTorque = 0;
+            }
             foreach (WheelCollider wc in WheelColRear) {
                 wc.brakeTorque = maxBrake;
                 wc.motorTorque = 0;

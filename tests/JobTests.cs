@@ -112,8 +112,11 @@ public class JobTests : SceneTest {
         Frames(1);
         Input.PressKey(KeyCode.R);
         Frames(40);
-        scene.car.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
         scene.pedalAccelerate.OnPointerDown(At(1100, 100));
+        Frames(30);
+        // At rest the drive is finite.
+        Assert.All(Wheels(), wheel => Assert.True(float.IsFinite(wheel.motorTorque) && wheel.motorTorque > 0));
+        scene.car.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
         Frames(30);
         Assert.All(Wheels(), wheel => Assert.True(wheel.motorTorque > 0 && wheel.brakeTorque == 0));
         scene.pedalAccelerate.OnPointerUp(At(1100, 100));
@@ -198,6 +201,10 @@ public class JobTests : SceneTest {
         Input.SetButton("Jump", true);
         Frames(1);
         Assert.True(body.position.y > 0);
+        // Gravity slows the rise over frames, so the jump goes on past one frame.
+        Input.SetButton("Jump", false);
+        Frames(20);
+        Assert.True(body.position.y > 1);
     }
 
     [Fact]

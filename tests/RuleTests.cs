@@ -22,9 +22,11 @@ public class RuleTests : SceneTest {
     public void CarThrottleAndBrakeRules() {
         Frames(1);
         scene.car.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
+        scene.transmission.Move(0, 1, 0);
         Frames(2);
-        // No input: the rear wheels hold full brake.
+        // No input after a drive: the rear wheels hold full brake, and no wheel is driven.
         Assert.All(scene.transmission.WheelColRear, wheel => Assert.Equal(scene.transmission.maxBrake, wheel.brakeTorque));
+        Assert.All(Wheels(), wheel => Assert.Equal(0, wheel.motorTorque));
         // Released throttle falls back to accelerateMin.
         scene.pedalAccelerate.OnPointerDown(At(1100, 100));
         Frames(150);

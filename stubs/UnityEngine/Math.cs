@@ -103,6 +103,7 @@ namespace UnityEngine {
 
     public static class Mathf {
         public static float Abs(float f) { return Math.Abs(f); }
+        public static float Max(float a, float b) { return Math.Max(a, b); }
 
         // 1 for zero and above, as in Unity.
         public static float Sign(float f) { return f >= 0 ? 1 : -1; }
