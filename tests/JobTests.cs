@@ -38,10 +38,10 @@ public abstract class SceneTest {
     }
 }
 
-// One test a job of ../shared/JOBS.md.
+// One test for each thing the demo does.
 public class JobTests : SceneTest {
     [Fact]
-    public void J2_OpensOnTheCar() {
+    public void OpensOnTheCar() {
         Frames(1);
         Assert.True(scene.switcher.panelCar.activeSelf);
         Assert.False(scene.switcher.panelCharacter.activeSelf || scene.switcher.panelTank.activeSelf);
@@ -55,7 +55,7 @@ public class JobTests : SceneTest {
     [InlineData("OnClickCharacter", "character", 25, 5, 45, "panelCharacter")]
     [InlineData("OnClickCar", "car", 3, 0, 15, "panelCar")]
     [InlineData("OnClickTank", "tank", 7, 2, 15, "panelTank")]
-    public void J3_SwitchesView(string click, string name, float distance, float offsetY, float pitch, string panel) {
+    public void SwitchesView(string click, string name, float distance, float offsetY, float pitch, string panel) {
         Frames(1);
         Transform target = Find(name).transform;
         Vector3 spawn = target.position;
@@ -75,14 +75,14 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void J4_AsksForTheNextScene() {
+    public void AsksForTheNextScene() {
         Frames(1);
         scene.switcher.OnClickNextScene();
         Assert.Equal("DemoLevel2", Application.loadedLevelName);
     }
 
     [Fact]
-    public void J5_CheckboxSwitchesKeyboardOnEveryCarControl() {
+    public void CheckboxSwitchesKeyboardOnEveryCarControl() {
         Frames(1);
         scene.switcher.OnCheckboxCarKeyboardControl(false);
         Assert.False(scene.steeringWheel.isKeyboardForSteeringWheel || scene.gearbox.isKeyboard
@@ -93,7 +93,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void J6_CameraOrbitsBehindItsTarget() {
+    public void CameraOrbitsBehindItsTarget() {
         Frames(1);
         scene.car.transform.position = new Vector3(4, 0.5f, 2);
         Frames(1);
@@ -108,7 +108,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void J7_PedalsDriveAndBrakeTheWheels() {
+    public void PedalsDriveAndBrakeTheWheels() {
         Frames(1);
         Input.PressKey(KeyCode.R);
         Frames(40);
@@ -129,7 +129,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void J8_KeyboardSteersTheFrontWheels() {
+    public void KeyboardSteersTheFrontWheels() {
         Frames(1);
         scene.switcher.OnCheckboxCarKeyboardControl(true);
         Input.SetAxis("Horizontal", -1);
@@ -138,7 +138,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void J9_GearLeverEngagesAndReachesTheCar() {
+    public void GearLeverEngagesAndReachesTheCar() {
         Frames(1);
         Input.PressKey(KeyCode.R);
         Frames(40);
@@ -148,7 +148,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void J10_DialsShowSpeedAndRevs() {
+    public void DialsShowSpeedAndRevs() {
         Frames(1);
         scene.car.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
         scene.pedalAccelerate.OnPointerDown(At(1100, 100));
@@ -163,7 +163,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void J11_PedalReportsWhileHeldAndWhileEasingBack() {
+    public void PedalReportsWhileHeldAndWhileEasingBack() {
         Frames(1);
         float amount = -1;
         scene.pedalBrake.OnPedalPress.AddListener(value => amount = value);
@@ -183,7 +183,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void J12_CharacterWalksTurnsAndJumps() {
+    public void CharacterWalksTurnsAndJumps() {
         Frames(1);
         Transform body = scene.character.transform;
         for (int i = 0; i < 60; i++) {
@@ -208,7 +208,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void J12_ShootFiresAShellAheadOfTheGunAfterTheDelay() {
+    public void ShootFiresAShellAheadOfTheGunAfterTheDelay() {
         Frames(31);
         scene.character.Shoot();
         Frames(1);
@@ -226,7 +226,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void J13_ShellRemovesItselfAfterItsLife() {
+    public void ShellRemovesItselfAfterItsLife() {
         Frames(31);
         scene.character.Shoot();
         Frames(116);
@@ -236,7 +236,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void J14_EquipItemsEquipsTheListAndSkipsUnknownIds() {
+    public void EquipItemsEquipsTheListAndSkipsUnknownIds() {
         StringWriter log = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(log);
@@ -251,7 +251,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void J15_ClickEquipsARandomItemOfTheFirstDatabase() {
+    public void ClickEquipsARandomItemOfTheFirstDatabase() {
         Frames(1);
         scene.equipment.equippedItems.Clear();
         scene.character.gameObject.SendMessage("OnClick");

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The rules, branches and limits that the jobs rest on.
+// The rules, branches and limits that the demo rests on.
 public class RuleTests : SceneTest {
     [Fact]
     public void CameraHoldsPitchAndDistanceWithinLimits() {
