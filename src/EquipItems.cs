@@ -35,8 +35,6 @@ public class EquipItems : MonoBehaviour
 			// Loop through all equipment IDs
 			for (int i = 0, imax = itemIDs.Length; i < imax; ++i)
 			{
-				// Quality is drawn with the int overload of Random.Range, which excludes the upper
-				// bound, giving 0..11.
 				int itemID = itemIDs[i];
 
 				// Find the item
@@ -49,6 +47,8 @@ public class EquipItems : MonoBehaviour
 					InvGameItem item = new InvGameItem(itemID, baseItem);
 
 					// 50% chance for it to be of higher quality
+					// Quality is drawn with the int overload of Random.Range, which excludes the upper
+					// bound, giving 0..11.
 					item.quality = (InvGameItem.Quality)Random.Range(0, maxQuality);
 
 					// Try to generate an item level for this item
